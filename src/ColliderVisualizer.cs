@@ -1,0 +1,136 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+/// <summary>
+/// Draws a translucent green primitive over each collider enabled at Awake on this object or its
+/// children, and keeps it matched to the collider every frame.
+/// </summary>
+public class ColliderVisualizer : MonoBehaviour
+{
+    Dictionary<Collider, GameObject> dict = new Dictionary<Collider, GameObject>();
+
+    GameObject CreatePrimitive(PrimitiveType type)
+    {
+        GameObject obj = GameObject.CreatePrimitive(type);
+
+        // The visual copy must not collide itself, or it would push against the very collider it
+        // shows.
+        Destroy(obj.GetComponent<Collider>());
+
+        return obj;
+    }
+
+    void UpdatePrimitive(GameObject primitive, SphereCollider collider)
+    {
+        primitive.transform.localPosition = collider.center;
+        // A sphere primitive has diameter 1, so scale is twice the radius: radius 0.5 gives scale
+        // 1.
+        primitive.transform.localScale = Vector3.one * collider.radius * 2;
+    }
+
+    void UpdatePrimitive(GameObject primitive, BoxCollider collider)
+    {
+        primitive.transform.localPosition = collider.center;
+        primitive.transform.localScale = collider.size;
+    }
+
+    void UpdatePrimitive(GameObject primitive, CapsuleCollider capsuleCollider)
+    {
+        primitive.transform.localPosition = capsuleCollider.center;
+
+        // 0 : X
+
+        if (capsuleCollider.direction == 0)
+        {
+            // A capsule primitive is built along Y; this tilts it so its length lies along X.
+            primitive.transform.rotation = Quaternion.Euler(90,0,0);
+        }
+
+        // 1 : Y
+
+        // 2 : Z
+
+        if (capsuleCollider.direction == 2)
+        {
+            // Turns the Y-built capsule so its length lies along Z.
+            primitive.transform.rotation = Quaternion.Euler(0, 0, 90);
+        }
+
+        Vector3 scale = Vector3.one;
+
+        float radius = capsuleCollider.radius;
+        float x = scale.x * radius * 2;
+        // The capsule primitive is two units tall at scale 1, so height is halved: height 4 gives
+        // Y scale 2.
+        float y = scale.y * capsuleCollider.height * 0.5f;
+        float z = scale.z * radius * 2;
+
+        primitive.transform.localScale = new Vector3(x, y, z);
+    }
+
+    void Awake()
+    {
+        var colliders = GetComponentsInChildren<Collider>();
+        foreach (var col in colliders)
+        {
+            if (col.enabled == true)
+            {
+                GameObject temp;
+
+                if (col is SphereCollider)
+                {
+                    temp = CreatePrimitive(PrimitiveType.Sphere);
+                    // Parenting without keeping world position lets the collider's local center
+                    // and size be copied straight in.
+                    temp.transform.SetParent(col.transform, false);
+                    UpdatePrimitive(temp, col as SphereCollider);
+                }
+                else if (col is BoxCollider)
+                {
+                    temp = CreatePrimitive(PrimitiveType.Cube);
+                    temp.transform.SetParent(col.transform, false);
+                    UpdatePrimitive(temp, col as BoxCollider);
+                }
+                else
+                {
+                    // Any collider that is neither sphere nor box takes this branch; the cast then
+                    // yields null for types other than CapsuleCollider.
+                    temp = CreatePrimitive(PrimitiveType.Capsule);
+                    temp.transform.SetParent(col.transform, false);
+                    UpdatePrimitive(temp, col as CapsuleCollider);
+                }
+
+                Shader shader;
+                shader = Shader.Find("Sprites/Default");
+                temp.GetComponent<Renderer>().material.shader = shader;
+                temp.GetComponent<MeshRenderer>().material.color = new Color(0.3f, 0.8f, 0.3f, 0.3f);
+                // Add throws if the same collider is seen twice, but GetComponentsInChildren
+                // returns each only once.
+                dict.Add(col, temp);
+            }
+        }
+    }
+
+    void Update()
+    {
+        // Only colliders enabled at Awake are tracked; ones enabled later never get a primitive.
+        foreach (var pair in dict)
+        {
+            var col = pair.Key;
+            var go = pair.Value;
+
+            if (col is SphereCollider)
+            {
+                UpdatePrimitive(go, col as SphereCollider);
+            }
+            else if (col is BoxCollider)
+            {
+                UpdatePrimitive(go, col as BoxCollider);
+            }
+            else
+            {
+                UpdatePrimitive(go, col as CapsuleCollider);
+            }
+        }
+    }
+}
