@@ -42,8 +42,8 @@ public class ColliderVisualizer : MonoBehaviour
 
         if (capsuleCollider.direction == 0)
         {
-            // A capsule primitive is built along Y; this tilts it so its length lies along X.
-            primitive.transform.rotation = Quaternion.Euler(90,0,0);
+            // A capsule primitive is built along Y; a quarter turn about Z lays its length along X.
+            primitive.transform.rotation = Quaternion.Euler(0, 0, 90);
         }
 
         // 1 : Y
@@ -52,8 +52,8 @@ public class ColliderVisualizer : MonoBehaviour
 
         if (capsuleCollider.direction == 2)
         {
-            // Turns the Y-built capsule so its length lies along Z.
-            primitive.transform.rotation = Quaternion.Euler(0, 0, 90);
+            // A quarter turn about X lays the Y-built capsule's length along Z.
+            primitive.transform.rotation = Quaternion.Euler(90,0,0);
         }
 
         Vector3 scale = Vector3.one;

@@ -592,6 +592,8 @@ public class Directore : MonoBehaviour
 
     public void GameClose()
     {
+        // Leaving from the pause menu: time must run again, or the menu cube stands still.
+        Time.timeScale = 1;
         SceneManager.LoadScene("Menu");
     }
 
