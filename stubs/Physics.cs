@@ -79,7 +79,7 @@ namespace UnityEngine
         internal static void Step(float dt)
         {
             var colliders = Engine.Live().SelectMany(g => g.components.OfType<Collider>()).Where(c => c.enabled).ToList();
-            var statics = colliders.Where(c => c.GetComponent<Rigidbody>() == null).ToList();
+            var statics = colliders.Where(c => c.GetComponent<Rigidbody>() == null).ToHashSet();
 
             foreach (var body in Engine.Live().Select(g => g.GetComponent<Rigidbody>()).Where(b => b != null && b.useGravity).ToList())
             {
@@ -109,10 +109,10 @@ namespace UnityEngine
             var enter = new List<(GameObject, GameObject)>();
             foreach (var l in listeners)
             {
-                bool lBody = l.GetComponent<Rigidbody>() != null;
+                bool lStatic = statics.Contains(l);
                 foreach (var c in colliders)
                 {
-                    if (c.gameObject == l.gameObject || !(lBody || c.GetComponent<Rigidbody>() != null)) continue;
+                    if (c.gameObject == l.gameObject || (lStatic && statics.Contains(c))) continue;
                     if (!Overlap(bounds[l], bounds[c])) continue;
                     var key = l.id < c.id ? (l.id, c.id) : (c.id, l.id);
                     if (touchingNow.Add(key) && !touching.Contains(key)) enter.Add((l.gameObject, c.gameObject));

@@ -83,7 +83,7 @@ namespace UnityEngine
         }
 
         public void Stop() { playing = false; oneShotEnd = -1f; }
-        public void Pause() { playing = false; oneShotEnd = -1f; }
+        public void Pause() => Stop();
     }
 
     public static class PlayerPrefs
