@@ -2,8 +2,8 @@ using UnityEngine;
 using System.Collections.Generic;
 
 /// <summary>
-/// Draws a translucent green primitive over each collider enabled at Awake on this object or its
-/// children, and keeps it matched to the collider every frame.
+/// Draws a translucent green primitive over each sphere, box or capsule collider enabled at Awake on
+/// this object or its children, and keeps it matched to the collider every frame.
 /// </summary>
 public class ColliderVisualizer : MonoBehaviour
 {
@@ -43,7 +43,7 @@ public class ColliderVisualizer : MonoBehaviour
         if (capsuleCollider.direction == 0)
         {
             // A capsule primitive is built along Y; a quarter turn about Z lays its length along X.
-            primitive.transform.rotation = Quaternion.Euler(0, 0, 90);
+            primitive.transform.localRotation = Quaternion.Euler(0, 0, 90);
         }
 
         // 1 : Y
@@ -53,7 +53,7 @@ public class ColliderVisualizer : MonoBehaviour
         if (capsuleCollider.direction == 2)
         {
             // A quarter turn about X lays the Y-built capsule's length along Z.
-            primitive.transform.rotation = Quaternion.Euler(90,0,0);
+            primitive.transform.localRotation = Quaternion.Euler(90,0,0);
         }
 
         Vector3 scale = Vector3.one;
@@ -73,7 +73,8 @@ public class ColliderVisualizer : MonoBehaviour
         var colliders = GetComponentsInChildren<Collider>();
         foreach (var col in colliders)
         {
-            if (col.enabled == true)
+            // Only the three shapes a primitive can show are drawn; any other collider is passed by.
+            if (col.enabled == true && (col is SphereCollider || col is BoxCollider || col is CapsuleCollider))
             {
                 GameObject temp;
 
@@ -93,8 +94,7 @@ public class ColliderVisualizer : MonoBehaviour
                 }
                 else
                 {
-                    // Any collider that is neither sphere nor box takes this branch; the cast then
-                    // yields null for types other than CapsuleCollider.
+                    // Only capsules are left by the check above.
                     temp = CreatePrimitive(PrimitiveType.Capsule);
                     temp.transform.SetParent(col.transform, false);
                     UpdatePrimitive(temp, col as CapsuleCollider);

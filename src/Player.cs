@@ -103,7 +103,8 @@ public class Player : MonoBehaviour
                 // Turning the gun 10 degrees every step makes the spread sweep around the robot
                 // while firing is held.
                 gun.transform.Rotate(0, 10, 0);
-                float h = gun.transform.position.y + 0.01f;
+                // Height above the gun; the positions below add it to the gun's own position.
+                float h = 0.01f;
                 float r = gun.transform.rotation.eulerAngles.y;
                 // Tilt in degrees that splits each bullet pair apart. Tama moves along its local
                 // up axis, so this tilt sets the spread angle.

@@ -46,7 +46,8 @@ public class Tama : MonoBehaviour
             Directore.Score = Directore.Score + 1;
 
             // The 0.3 s delay leaves time for the hit sound and particles on the cube to play.
-            // Each hit scores one point.
+            // Untagged at once, so other bullets in that time do not score the same cube again.
+            collision.gameObject.tag = "Untagged";
             Destroy(collision.gameObject, 0.3f);
 
             Destroy(this.gameObject);

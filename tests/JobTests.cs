@@ -121,7 +121,10 @@ public class JobTests
         Load("GameScene");
         var bar = Find<Directore>().hpBar;
         Run("hold Jump");
-        Frames(10);
+        Frames(1);
+        float gunY = Find<Player>().transform.GetChild(0).position.y;
+        foreach (var shot in Object.FindObjectsOfType<Tama>()) Assert.InRange(shot.transform.position.y, gunY, gunY + 1f);
+        Frames(9);
         Assert.Equal(20, Object.FindObjectsOfType<Tama>().Length);
         Assert.Equal("98", Text("HPAverage"));
         Assert.Equal("Shot LV:2", Text("ShotLV"));
@@ -355,5 +358,17 @@ public class JobTests
         Frames(1);
         Assert.Equal(box.size, shape.transform.localScale);
         Assert.Equal(box.center, shape.transform.localPosition);
+
+        // A collider that no primitive shows, such as a mesh collider, gets no shape and stops
+        // none of the others.
+        var other = new GameObject("Other");
+        other.AddComponent<OtherCollider>();
+        var child = new GameObject("Child").AddComponent<SphereCollider>();
+        child.transform.SetParent(other.transform, false);
+        other.AddComponent<ColliderVisualizer>();
+        Renderer drawn = Assert.Single(other.transform.GetComponentsInChildren<Renderer>());
+        Assert.Equal(child.transform, drawn.transform.parent);
     }
+
+    class OtherCollider : Collider { }
 }

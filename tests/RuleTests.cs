@@ -105,10 +105,12 @@ public class RuleTests
             var capsule = new GameObject("Capsule").AddComponent<CapsuleCollider>();
             capsule.direction = direction;
             capsule.height = 4f;
+            // The collider's own object is turned, so the shape must follow its local axes.
+            capsule.transform.rotation = Quaternion.Euler(0f, 90f, 0f);
             capsule.gameObject.AddComponent<ColliderVisualizer>();
             Transform shape = capsule.transform.GetChild(0);
             Vector3 along = shape.rotation * new Vector3(0f, 1f, 0f);
-            Vector3 axis = axes[direction];
+            Vector3 axis = capsule.transform.rotation * axes[direction];
             Assert.Equal(1f, System.Math.Abs(along.x * axis.x + along.y * axis.y + along.z * axis.z), 4);
             Assert.Equal(new Vector3(1f, 2f, 1f), shape.localScale);
         }
