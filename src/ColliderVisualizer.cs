@@ -73,8 +73,7 @@ public class ColliderVisualizer : MonoBehaviour
         var colliders = GetComponentsInChildren<Collider>();
         foreach (var col in colliders)
         {
-            // Only the three shapes a primitive can show are drawn; any other collider is passed by.
-            if (col.enabled == true && (col is SphereCollider || col is BoxCollider || col is CapsuleCollider))
+            if (col.enabled == true)
             {
                 GameObject temp;
 
@@ -92,12 +91,16 @@ public class ColliderVisualizer : MonoBehaviour
                     temp.transform.SetParent(col.transform, false);
                     UpdatePrimitive(temp, col as BoxCollider);
                 }
-                else
+                else if (col is CapsuleCollider)
                 {
-                    // Only capsules are left by the check above.
                     temp = CreatePrimitive(PrimitiveType.Capsule);
                     temp.transform.SetParent(col.transform, false);
                     UpdatePrimitive(temp, col as CapsuleCollider);
+                }
+                else
+                {
+                    // No primitive shows any other collider, such as a mesh collider.
+                    continue;
                 }
 
                 Shader shader;
