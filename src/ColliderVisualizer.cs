@@ -56,14 +56,12 @@ public class ColliderVisualizer : MonoBehaviour
             primitive.transform.localRotation = Quaternion.Euler(90,0,0);
         }
 
-        Vector3 scale = Vector3.one;
-
         float radius = capsuleCollider.radius;
-        float x = scale.x * radius * 2;
+        float x = radius * 2;
         // The capsule primitive is two units tall at scale 1, so height is halved: height 4 gives
         // Y scale 2.
-        float y = scale.y * capsuleCollider.height * 0.5f;
-        float z = scale.z * radius * 2;
+        float y = capsuleCollider.height * 0.5f;
+        float z = radius * 2;
 
         primitive.transform.localScale = new Vector3(x, y, z);
     }
@@ -103,9 +101,7 @@ public class ColliderVisualizer : MonoBehaviour
                     continue;
                 }
 
-                Shader shader;
-                shader = Shader.Find("Sprites/Default");
-                temp.GetComponent<Renderer>().material.shader = shader;
+                temp.GetComponent<Renderer>().material.shader = Shader.Find("Sprites/Default");
                 temp.GetComponent<MeshRenderer>().material.color = new Color(0.3f, 0.8f, 0.3f, 0.3f);
                 // Add throws if the same collider is seen twice, but GetComponentsInChildren
                 // returns each only once.

@@ -501,8 +501,6 @@ public class Directore : MonoBehaviour
 
     private void CreateCube()
     {
-        Quaternion r = Quaternion.Euler(0f, 0f, 0f);
-
         MsgBoxStage.text = "Stage: " + StageID.ToString();
         switch (StageID)
         {

@@ -49,9 +49,7 @@ public class MenuDirector : MonoBehaviour
     {
         speed = 15 * Time.deltaTime;
 
-        Vector3 vector3 = new Vector3(speed, speed, speed);
-
-        cube.transform.Rotate(vector3);
+        cube.transform.Rotate(new Vector3(speed, speed, speed));
     }
 
     public void OnStartBtnClick()

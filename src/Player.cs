@@ -195,7 +195,7 @@ public class Player : MonoBehaviour
                 ShotCount = ShotCount + SNo;
                 // Example at stage 3: 3 bullets per step fills the gauge (1000) after about 334
                 // steps. 600 / 1000 gives 0.6.
-                shotAverage = (float)ShotCount / (float)maxShotCount;
+                shotAverage = (float)ShotCount / maxShotCount;
 
                 ParticleSystem particleSystem = particle.GetComponent<ParticleSystem>();
                 if (!particleSystem.isPlaying)

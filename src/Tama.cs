@@ -5,7 +5,7 @@ using UnityEngine;
 /// </summary>
 public class Tama : MonoBehaviour
 {
-    float speed = 130 * 1;
+    float speed = 130;
     int count;
 
     public AudioClip clip;
