@@ -8,12 +8,12 @@ public class Cube : MonoBehaviour
 {
     private float speed = 12f;
 
-    private float with = 20f;
-    private float with1 = 10f;
-    private float with2 = 15f;
-    private float with3 = 20f;
-    private float with4 = 25f;
-    private float with5 = 30f;
+    private float width = 20f;
+    private float width1 = 10f;
+    private float width2 = 15f;
+    private float width3 = 20f;
+    private float width4 = 25f;
+    private float width5 = 30f;
 
     private float randx;
     private float randy;
@@ -42,19 +42,19 @@ public class Cube : MonoBehaviour
             case 0:
                 break;
             case 1:
-                with = with1;
+                width = width1;
                 break;
             case 2:
-                with = with2;
+                width = width2;
                 break;
             case 3:
-                with = with3;
+                width = width3;
                 break;
             case 4:
-                with = with4;
+                width = width4;
                 break;
             case 5:
-                with = with5;
+                width = width5;
                 break;
         }
     }
@@ -68,7 +68,7 @@ public class Cube : MonoBehaviour
 
             if (!isDeath)
             {
-                if (transform.position.x > with)
+                if (transform.position.x > width)
                 {
                     // Each wall hit lifts the cube by one unit, capped at maxUpper, so a cube
                     // starting near 0 dies after about 40 bounces.
@@ -79,48 +79,48 @@ public class Cube : MonoBehaviour
 
                     // Snapping back onto the wall stops the cube from staying outside and flipping
                     // speed again on the next frame.
-                    transform.position = new Vector3(with, upper, transform.position.z);
+                    transform.position = new Vector3(width, upper, transform.position.z);
                     speed *= -1;
                 }
 
                 if (!isDeath)
                 {
-                    if (transform.position.x < -with)
+                    if (transform.position.x < -width)
                     {
                         if (upper < maxUpper)
                         {
                             upper += 1;
                         }
 
-                        transform.position = new Vector3(-with, upper, transform.position.z);
+                        transform.position = new Vector3(-width, upper, transform.position.z);
                         speed *= -1;
                     }
                 }
 
                 if (!isDeath)
                 {
-                    if (transform.position.z > with)
+                    if (transform.position.z > width)
                     {
                         if (upper < maxUpper)
                         {
                             upper += 1;
                         }
 
-                        transform.position = new Vector3(transform.position.x, upper, with);
+                        transform.position = new Vector3(transform.position.x, upper, width);
                         speed *= -1;
                     }
                 }
 
                 if (!isDeath)
                 {
-                    if (transform.position.z < -with)
+                    if (transform.position.z < -width)
                     {
                         if (upper < maxUpper)
                         {
                             upper += 1;
                         }
 
-                        transform.position = new Vector3(transform.position.x, upper, -with);
+                        transform.position = new Vector3(transform.position.x, upper, -width);
                         speed *= -1;
                     }
                 }
