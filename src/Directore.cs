@@ -254,11 +254,11 @@ public class Directore : MonoBehaviour
             PlayerPrefs.Save();
         }
 
-        GameObject[] c = GameObject.FindGameObjectsWithTag("Cube");
+        GameObject[] cubes = GameObject.FindGameObjectsWithTag("Cube");
 
         // Crushed is whatever is neither still tagged Cube nor lost: 150 spawned, 5 lost and 100
         // left gives 45.
-        CubeCrushedCount = CubeCount - CubeLostCount - c.Length;
+        CubeCrushedCount = CubeCount - CubeLostCount - cubes.Length;
 
         if (gameStatus == GameStatus.paly)
         {
@@ -278,7 +278,7 @@ public class Directore : MonoBehaviour
         ShotLV.text = "Shot LV:" + Player.ShotLV.ToString();
 
         // ゲーム中でなければ判定を行わない
-        if (gameStatus != GameStatus.GameOver && c.Length <= 0)
+        if (gameStatus != GameStatus.GameOver && cubes.Length <= 0)
         {
             if (StageID == StageMaxID)
             {
@@ -565,19 +565,19 @@ public class Directore : MonoBehaviour
         
     }
 
-    private void CreateCubeBlock(int count, float y, float z, float x, float z2)
+    private void CreateCubeBlock(int count, float startIndex, float heightStep, float rangeX, float rangeZ)
     {
         Quaternion r = Quaternion.Euler(0f, 0f, 0f);
 
         for (int i = 0; i < count; i++)
         {
-            float rand_x = UnityEngine.Random.Range(-x, x);
-            float rand_z = UnityEngine.Random.Range(-z2, z2);
+            float rand_x = UnityEngine.Random.Range(-rangeX, rangeX);
+            float rand_z = UnityEngine.Random.Range(-rangeZ, rangeZ);
 
 
-            // Cubes stack upward by index: with y 50 and step 0.1, cube 0 is at height 5 and cube
-            // 99 at 14.9.
-            GameObject cube1 = Instantiate(cube, new Vector3(rand_x, (i + y) * z, rand_z), r);
+            // Cubes stack upward by index: with start 50 and step 0.1, cube 0 is at height 5 and
+            // cube 99 at 14.9.
+            GameObject cube1 = Instantiate(cube, new Vector3(rand_x, (i + startIndex) * heightStep, rand_z), r);
             cube1.GetComponent<Renderer>().material.color = UnityEngine.Random.ColorHSV(0f, 1f, 0.8f, 1f, 0.6f, 1f);
         }
     }

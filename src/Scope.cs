@@ -11,7 +11,7 @@ using UnityEngine.UI;
 public class Scope : MonoBehaviour
 {
     GameObject player;
-    GameObject[] cube;
+    GameObject[] cubes;
     public GameObject ScopeColliderArea;
     Color32 defaultColor = new Color32(0, 0, 0, 130);
     public TMP_Text MsgScopeInfo;
@@ -34,7 +34,7 @@ public class Scope : MonoBehaviour
         if (player)
         {
             Vector3 PlayerPos = player.transform.position;
-            cube = GameObject.FindGameObjectsWithTag("Cube");
+            cubes = GameObject.FindGameObjectsWithTag("Cube");
             //スコープの基本高さ
             float basicPos = 4;
             //センサーとプレイヤーの高さ調整
@@ -42,15 +42,15 @@ public class Scope : MonoBehaviour
             BoxCollider CubeArea = gameObject.GetComponent<BoxCollider>();
 
 
-            if (cube.Length != 0)
+            if (cubes.Length != 0)
             {
                 // Starting at 2 means cubes lower than 2 never count toward the maximum height.
                 float maxHight = 2;
-                foreach (GameObject Cubes in cube)
+                foreach (GameObject cube in cubes)
                 {
-                    if (Cubes.transform.position.y > maxHight)
+                    if (cube.transform.position.y > maxHight)
                     {
-                        maxHight = Cubes.transform.position.y;
+                        maxHight = cube.transform.position.y;
                     }
                 }
                 //スコープが基本高さ以上の時
